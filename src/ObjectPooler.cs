@@ -73,6 +73,11 @@ public class ObjectPooler : MonoBehaviour
         objectToSpawn.transform.position = position;
         objectToSpawn.transform.rotation = rotation;
 
+        IPooledObject pooledObject = objectToSpawn.GetComponent<IPooledObject>();
+        if(pooledObject != null){
+            pooledObject.OnObjectSpawn();
+        }
+
         // The object goes straight back to the end of the queue, so once all are in use the oldest
         // live one is moved and reused.
         dictionaryPool[tag].Enqueue(objectToSpawn);
