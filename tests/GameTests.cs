@@ -42,6 +42,11 @@ public class GameTests
     static GameObject Play()
     {
         Run("click LevelLoader.loadLevel 1");
+        return NextItem();
+    }
+
+    static GameObject NextItem()
+    {
         while(Item() == null){
             Run("wait 1");
         }
@@ -136,10 +141,7 @@ public class GameTests
         Assert.Equal(false, Parameter(BinOf(item) + " Bin", "hasTrash"));
         Assert.Null(Parameter("Earth", "trash_threshold"));
 
-        while(Item() == null){
-            Run("wait 1");
-        }
-        item = Item();
+        item = NextItem();
         string wrong = BinOf(item) == "Recyclable" ? "Biodegradable" : "Recyclable";
         Drag(item, wrong);
         Vector3 at = Position(item);
