@@ -55,19 +55,17 @@ public class DragScript : MonoBehaviour
                 case TouchPhase.Moved:
                     // If the finger outruns the item and leaves its collider, the drag stops until
                     // the finger is back over it.
-                    if (GetComponent<Collider2D>() == Physics2D.OverlapPoint(touchPosition))
+                    if (isTouched && GetComponent<Collider2D>() == Physics2D.OverlapPoint(touchPosition))
                     {
                         //eraser moves exactly with touch
                         rb.MovePosition(new Vector2(
                             touchPosition.x - deltaX, touchPosition.y - deltaY));
                         
                     }
-                    // Set on every move even if this item is not under the finger.
-                    isTouched = true;
                     break;
-                // Every item runs this on any release, so all of them get low gravity and a
-                // default material, whether held or not.
-                case TouchPhase.Ended:
+                // Only the held item is let go, with low gravity and a default material.
+                case TouchPhase.Ended when isTouched:
+                case TouchPhase.Canceled when isTouched:
                     isTouched = false;
                     rb.freezeRotation = false;
                     rb.gravityScale = 0.025f;

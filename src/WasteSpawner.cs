@@ -37,11 +37,9 @@ public class WasteSpawner : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// seconds is not reset, so after a reset the next milestone may already be passed.
-    /// </summary>
     public void ResetAll(){
         timer = 0f;
+        seconds = 0f;
         timerMilestone = 30f;
         spawnTime = 8;
     }

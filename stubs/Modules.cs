@@ -107,7 +107,7 @@ namespace UnityEngine
 
     public enum KeyCode { Space }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {

@@ -122,6 +122,8 @@ public class GameTests
     public void DraggedItemFollowsTheFinger()
     {
         GameObject item = Play();
+        Run("touch 0 0", "release");
+        Assert.Equal(0.75f, item.GetComponent<CircleCollider2D>().sharedMaterial.bounciness);
         Vector3 start = Position(item);
         Run("touch " + start.x + " " + start.y, "drag " + (start.x - 0.3f) + " " + start.y, "wait 1");
         Assert.Equal(start.x - 0.3f, Position(item).x, 3);
@@ -222,6 +224,8 @@ public class GameTests
         Assert.Equal(8, spawner.spawnTime);
         Run("wait 10");
         Assert.Equal(7, spawner.spawnTime);
+        Run("click WasteSpawner.ResetAll", "wait 1");
+        Assert.Equal(8, spawner.spawnTime);
     }
 
     [Fact]
