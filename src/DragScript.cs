@@ -70,9 +70,7 @@ public class DragScript : MonoBehaviour
                     rb.freezeRotation = false;
                     rb.gravityScale = 0.025f;
 
-                    PhysicsMaterial2D bounce = new PhysicsMaterial2D();
-
-                    GetComponent<CircleCollider2D>().sharedMaterial = bounce;
+                    GetComponent<CircleCollider2D>().sharedMaterial = new PhysicsMaterial2D();
                     break;
             }
         }
