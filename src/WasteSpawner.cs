@@ -33,7 +33,7 @@ public class WasteSpawner : MonoBehaviour
             string[] wasteArr = {"Apple", "Banana", "Bottle", "Shake", "Chicken", 
                                  "Fish Bone", "Newspaper", "Plastic Bag", "Soda Can", "Plate", "Styrofoam", "Broken Window"};
             transform.position = new Vector3(Random.Range(-1.3f, 2.6f), transform.position.y, 0);
-            objectPooler.SpawnFromPool(wasteArr[Random.Range(0, 12)], transform.position, Quaternion.identity);
+            objectPooler.SpawnFromPool(wasteArr[Random.Range(0, wasteArr.Length)], transform.position, Quaternion.identity);
         }
     }
 
